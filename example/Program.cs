@@ -47,18 +47,21 @@ namespace SydaTia.Example
             PlayerLoop.Step(FRAME);
             Print(scene, "The knife speed button's background is clicked");
 
-            RunTimer("Critic boost", new BoostCriticTimerObserver(3));
-            RunTimer("Speed boost", new BoostSpeedTimerObserver(4));
-            RunTimer("Value boost", new BoostValueTimerObserver(5));
+            BoostCriticTimerObserver critic = new BoostCriticTimerObserver(3);
+            RunTimer("Critic boost", critic, critic.SetOnFinishAction);
+            BoostSpeedTimerObserver speed = new BoostSpeedTimerObserver(4);
+            RunTimer("Speed boost", speed, speed.SetOnFinishAction);
+            BoostValueTimerObserver value = new BoostValueTimerObserver(5);
+            RunTimer("Value boost", value, value.SetOnFinishAction);
         }
 
         // Drives a boost timer as Qarth's timer would: a tick a second up to its total.
-        private static void RunTimer(string name, ITimeObserver timer)
+        private static void RunTimer(string name, ITimeObserver timer, Action<Action> setOnFinishAction)
         {
-            ((dynamic)timer).SetOnFinishAction((Action)(() =>
+            setOnFinishAction(() =>
             {
                 Console.WriteLine("{0} finished, tick count now {1}", name, timer.GetTickCount());
-            }));
+            });
             timer.OnStart();
             for (int i = 1; i <= timer.GetTotalSeconds(); i++)
             {

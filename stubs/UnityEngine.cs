@@ -309,7 +309,7 @@ namespace UnityEngine
             s_Behaviours.Remove(behaviour);
         }
 
-        public static void AddTicker(Func<float, bool> ticker)
+        internal static void AddTicker(Func<float, bool> ticker)
         {
             s_Tickers.Add(ticker);
         }

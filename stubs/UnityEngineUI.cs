@@ -31,11 +31,6 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public interface IPointerClickHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
     public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
@@ -52,7 +47,7 @@ namespace UnityEngine.UI
     using UnityEngine.Events;
     using UnityEngine.EventSystems;
 
-    public class Button : MonoBehaviour, IPointerClickHandler
+    public class Button : MonoBehaviour
     {
         public UnityEvent onClick { get; } = new UnityEvent();
 

@@ -79,6 +79,7 @@ namespace SydaTia.Tests
             Player.prestigeLevel = 2;
             int watched = Player.GetTotalWatchADCount();
             double coins = Player.GetCoinNum();
+            double cutValue = TDFoodValueTable.GetCutValue(3);
             Scene scene = StartScene(FlyableBox.FlyBoxType.Coin);
             PlayerLoop.Run(1f, FRAME);
             Tap(scene);
@@ -94,7 +95,6 @@ namespace SydaTia.Tests
             // Coins come only with the panel's action: cut value x factor x 120..209 x 10.
             Assert.Equal(coins, Player.GetCoinNum());
             panel.confirmAction();
-            double cutValue = TDFoodValueTable.GetCutValue(3);
             Assert.InRange(Player.GetCoinNum() - coins, (int)(cutValue * 2 * 1200), (int)(cutValue * 2 * 2090));
             Assert.Contains(StringHelper.MinifyFormat((int)(Player.GetCoinNum() - coins)), panel.detail);
 

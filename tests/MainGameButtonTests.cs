@@ -18,6 +18,7 @@ namespace SydaTia.Tests
             Player.offlineTimeLevel = offline;
             Player.knifeCriticLevel = critic;
             Player.criticValueLevel = criticValue;
+            Player.prestigeLevel = 1;
         }
 
         private static List<SkillType> RecordLevelUps()
@@ -114,7 +115,7 @@ namespace SydaTia.Tests
         {
             SetLevels(4, 1, 1, 1, 1, 1);
             // Enough for the food value upgrade and then the critic value upgrade at level 1 only.
-            SetCoins((24 + 41) / Discount());
+            SetCoins((20 + 41) / Discount());
             Scene scene = StartScene();
             MainGameButtonView food = scene.Views[0];
             MainGameButtonView criticValue = scene.Views[5];
@@ -162,7 +163,6 @@ namespace SydaTia.Tests
         public void DailyBuffShowsWhereItActs()
         {
             SetLevels(3, 1, 1, 1, 1, 1);
-            Player.prestigeLevel = 1;
             DailyBuffMgr buffMgr = TSingleton<DailyBuffMgr>.S;
             bool wasActive = buffMgr.IsBuffActive();
             int sent = 0;
