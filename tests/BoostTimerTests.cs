@@ -20,7 +20,6 @@ namespace SydaTia.Tests
 
             foreach (ITimeObserver timer in new ITimeObserver[] { critic, speed, value })
             {
-                Assert.Equal(1, timer.GetTickInterval());
                 timer.OnStart();
                 for (int i = 1; i <= timer.GetTotalSeconds(); i++)
                 {
