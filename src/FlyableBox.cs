@@ -122,8 +122,8 @@ namespace SydaTia.Game
                 {
                     TMonoSingleton<UIMgr>.S.OpenTopPanel<UIID>(UIID.EffectActivePanel, null, new ConfirmPanelData("", "effect_active_gold", TDLanguageTable.Get("effect_active_gold_title"), string.Format(TDLanguageTable.Get("effect_active_gold_detail"), StringHelper.MinifyFormat(m_RewardCount)), "", () =>
                     {
-                        // The cast to int drops any fraction of the coin reward.
-                        TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddCoinNum((int)m_RewardCount);
+                        // Math.Floor drops any fraction of the coin reward.
+                        TSingleton<GameDataMgr>.S.GetPlayerInfoData().AddCoinNum(Math.Floor(m_RewardCount));
                     },
                     null));
                 }

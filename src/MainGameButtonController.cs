@@ -203,6 +203,8 @@ namespace SydaTia.Game
 
         public void Release()
         {
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnSkillLevelUp, HandleEvent);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnBuffActive, HandleEvent);
         }
 
         public void Reset()

@@ -51,6 +51,15 @@ namespace SydaTia.Game
             }
         }
 
+        // The controllers' event handlers go with the panel.
+        private void OnDestroy()
+        {
+            foreach (MainGameButtonController controller in m_Controllers)
+            {
+                controller.Release();
+            }
+        }
+
         private void AddButton(MainGameButtonView view, MainGameButtonData data, Action raiseLevel)
         {
             m_Controllers.Add(new MainGameButtonController(view, data, () =>

@@ -59,6 +59,15 @@ namespace Qarth
             m_Handlers[id].Add(fun);
         }
 
+        public void UnRegister<T>(T key, OnEvent fun) where T : IConvertible
+        {
+            int id = key.ToInt32(null);
+            if (m_Handlers.ContainsKey(id))
+            {
+                m_Handlers[id].Remove(fun);
+            }
+        }
+
         // Calls every handler registered for the key.
         public void Send<T>(T key, params object[] args) where T : IConvertible
         {

@@ -12,8 +12,9 @@ using Xunit;
 namespace SydaTia.Tests
 {
     /// <summary>
-    /// Builds scenes as the example does and destroys their boxes after each test, so no box flies
-    /// into the next one. The singletons live on: each test sets the player state it reads.
+    /// Builds scenes as the example does and destroys their boxes and panels after each test, so no
+    /// box flies and no button answers in the next one. The singletons live on: each test sets the
+    /// player state it reads.
     /// </summary>
     public abstract class SceneTest : IDisposable
     {
@@ -64,6 +65,7 @@ namespace SydaTia.Tests
             foreach (Scene scene in m_Scenes)
             {
                 UnityEngine.Object.Destroy(scene.Box.gameObject);
+                UnityEngine.Object.Destroy(scene.Panel.gameObject);
             }
         }
     }
