@@ -128,7 +128,7 @@ namespace SydaTia.Game
         {
             int lastLevel = GetLastUpgradeLevel();
             int nextLevel = GetNextUpgradeLevel();
-            return (float)(m_Level - lastLevel) / (float)(nextLevel - lastLevel);
+            return (float)(m_Level - lastLevel) / (nextLevel - lastLevel);
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace SydaTia.Game
         {
             int lastLevel = GetLastUpgradeLevel();
             int nextLevel = GetNextUpgradeLevel();
-            return (float)(m_Level - lastLevel) / (float)(nextLevel - lastLevel);
+            return (float)(m_Level - lastLevel) / (nextLevel - lastLevel);
         }
 
         private int GetLastUpgradeLevel()
@@ -284,7 +284,7 @@ namespace SydaTia.Game
         {
             int lastLevel = GetLastUpgradeLevel();
             int nextLevel = GetNextUpgradeLevel();
-            return (float)(m_Level - lastLevel) / (float)(nextLevel - lastLevel);
+            return (float)(m_Level - lastLevel) / (nextLevel - lastLevel);
         }
 
         private int GetLastUpgradeLevel()
@@ -346,7 +346,7 @@ namespace SydaTia.Game
         {
             int lastLevel = GetLastUpgradeLevel();
             int nextLevel = GetNextUpgradeLevel();
-            return (float)(m_Level - lastLevel) / (float)(nextLevel - lastLevel);
+            return (float)(m_Level - lastLevel) / (nextLevel - lastLevel);
         }
 
         private int GetLastUpgradeLevel()
@@ -424,7 +424,7 @@ namespace SydaTia.Game
         {
             int lastLevel = GetLastUpgradeLevel();
             int nextLevel = GetNextUpgradeLevel();
-            return (float)(m_Level - lastLevel) / (float)(nextLevel - lastLevel);
+            return (float)(m_Level - lastLevel) / (nextLevel - lastLevel);
         }
 
         private int GetLastUpgradeLevel()
@@ -492,7 +492,7 @@ namespace SydaTia.Game
         {
             int lastLevel = GetLastUpgradeLevel();
             int nextLevel = GetNextUpgradeLevel();
-            return (float)(m_Level - lastLevel) / (float)(nextLevel - lastLevel);
+            return (float)(m_Level - lastLevel) / (nextLevel - lastLevel);
         }
 
         private int GetLastUpgradeLevel()
