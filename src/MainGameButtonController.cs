@@ -180,10 +180,10 @@ namespace SydaTia.Game
 
                 rt.gameObject.SetActive(true);
                 // The star resets to zero scale so each level-up restarts the pop from nothing.
-                rt.localScale = new Vector3(0f, 0f, 0);
+                rt.localScale = Vector3.zero;
                 // A yoyo with two loops grows to full size in 0.1 s and shrinks back, so the star
                 // only flashes.
-                rt.DOScale(new Vector3(1f, 1f, 1), 0.1f).SetLoops(2, LoopType.Yoyo);
+                rt.DOScale(Vector3.one, 0.1f).SetLoops(2, LoopType.Yoyo);
                 // The star sits along a 140-unit bar, e.g. progress 0.5 places it at x = 70.
                 rt.anchoredPosition = new Vector2(140f * progress, 0);
                 rt.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 180));
